@@ -57,7 +57,7 @@ namespace UnityEngine
         // Destroys every scene object and builds the level anew; static fields live on.
         public static void LoadScene(int index)
         {
-            foreach (GameObject o in objects) Kill(o);
+            foreach (GameObject o in objects.ToList()) Kill(o);
             objects.Clear();
             invokes.Clear();
             coroutines.Clear();
@@ -113,11 +113,11 @@ namespace UnityEngine
             o.destroyed = true;
             GameObject g = o as GameObject;
             Component c = o as Component;
-            if (c != null) c.gameObject.components.Remove(c);
-            if (g == null) return;
+            if (c is object) c.gameObject.components.Remove(c);
+            if (g is null) return;
             foreach (Transform child in g.transform) Kill(child.gameObject);
             foreach (Component part in g.components) part.destroyed = true;
-            if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
+            if (!(g.transform.parent is null)) g.transform.parent.children.Remove(g.transform);
             objects.Remove(g);
         }
 

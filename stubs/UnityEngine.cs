@@ -115,13 +115,13 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return _parent == null ? localPosition : _parent.position + _parent.rotation * localPosition; }
-            set { localPosition = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * (value - _parent.position); }
+            get { return _parent is null ? localPosition : _parent.position + _parent.rotation * localPosition; }
+            set { localPosition = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * (value - _parent.position); }
         }
         public Quaternion rotation
         {
-            get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
-            set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
+            get { return _parent is null ? localRotation : _parent.rotation * localRotation; }
+            set { localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
         public Transform parent { get { return _parent; } set { SetParent(value); } }
 
@@ -130,14 +130,14 @@ namespace UnityEngine
         {
             Vector3 pos = position;
             Quaternion rot = rotation;
-            if (_parent != null) _parent.children.Remove(this);
+            if (!(_parent is null)) _parent.children.Remove(this);
             _parent = p;
-            if (p != null) p.children.Add(this);
+            if (!(p is null)) p.children.Add(this);
             position = pos;
             rotation = rot;
         }
 
-        public Transform root { get { return _parent == null ? this : _parent.root; } }
+        public Transform root { get { return _parent is null ? this : _parent.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public Transform FindChild(string n) { return children.FirstOrDefault(c => c.name == n); }
