@@ -141,6 +141,9 @@ public class Level
             item.AddComponent<CanvasGroup>();
             Resources.Register("szescianyDoTabeli/" + tag, item);
             Resources.Register("szescianyDoZebrania/" + tag, new GameObject(tag));
+            GameObject block = Block(tag);
+            block.AddComponent<przyblizSzescian>();
+            Resources.Register("szescianyDoBudowania/" + tag, block);
         }
         GameObject rocket = Projectile("rakieta", false), bomb = Projectile("bomba"), gold = Effect("zloteKlocki");
         GameObject[] thrown = { Projectile("granat"), Projectile("koktajl"), Projectile("c4"), Projectile("topor") };
@@ -165,6 +168,13 @@ public class Level
             EnemyPrefab("pokemon4", man, chase, Enemy.bronPrzecwinika.Shotgun, "shotgun", null, thrown, gold),
             EnemyPrefab("pokemon5", man, Enemy.zachowniePrzeciwnika.BiegneDoGracza, Enemy.bronPrzecwinika.MieczSzeroki, "mieczSzeroki", null, thrown, gold),
         };
+    }
+
+    static GameObject Block(string tag)
+    {
+        GameObject block = new GameObject(tag) { tag = tag };
+        block.AddComponent<BoxCollider>().size = new Vector3(2.5f, 2.5f, 2.5f);
+        return block;
     }
 
     static Transform Table(string name, Transform parent, int slots)
@@ -205,6 +215,7 @@ public class Level
         d.tabelaItemowDolna = Table("tabelaItemowDolna", ui, 4);
         l.panel = Child("panelObrotu", ui).AddComponent<obrotItemu>();
         l.jumpButton = Child("skok", ui);
+        Child("obszarSwiata", canvas).AddComponent<upuszczenieItemu>();
         d.efektKrwiAnim = Child("efektKrwi", canvas).AddComponent<Animator>();
         d.koniecGry = p.efektKoniecGry = Child("koniecGry", canvas).AddComponent<Animator>();
         GameObject completed = Child("lvlCompleted", canvas);
@@ -243,12 +254,8 @@ public class Level
         BoxCollider ground = new GameObject("ziemia").AddComponent<BoxCollider>();
         ground.size = new Vector3(400, 1, 400);
         ground.center = new Vector3(0, -0.5f, 0);
-        foreach (Vector3 at in new[] { new Vector3(8, 1.25f, 4), new Vector3(-8, 1.25f, 8) })
-        {
-            GameObject block = new GameObject(Blocks[0]) { tag = Blocks[0] };
-            block.AddComponent<BoxCollider>().size = new Vector3(2.5f, 2.5f, 2.5f);
-            block.transform.position = at;
-        }
+        Block(Blocks[0]).transform.position = new Vector3(8, 1.25f, 4);
+        Block(Blocks[1]).transform.position = new Vector3(-8, 1.25f, 8);
 
         GameObject doorway = new GameObject("drzwiWejscie");
         doorway.transform.position = new Vector3(-12, 0, 0);

@@ -88,6 +88,7 @@ public class instalujDane : MonoBehaviour {
         dane.aktualnaIloscBombowcow = 0;
         dane.aktualnaIloscWyrzutni = 0;
         dane.ponizejPowierzchni = ponizejPowierchni;
+        dane.moznaPrzeciagac = true;
 
         //Jeżeli gracz nie urodził się w tej grze to ustawia mu jakieś monety.
         if (PlayerPrefs.HasKey("monety"))

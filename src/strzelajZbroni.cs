@@ -259,6 +259,7 @@ public class strzelajZbroni : MonoBehaviour {
 		strzelil();
 	}
 	void rzutObiektu(){
+		utworzonaBron = null;
 
 		if (globalData.dane.nazwaAktualnejBroni=="noz"){
 			if(PlayerPrefs.GetInt("ammoNoz_m")>0){
@@ -301,10 +302,11 @@ public class strzelajZbroni : MonoBehaviour {
 			}
 		}
 		
-		// Reached with no ammo as well, when utworzonaBron may be unset or still the previous
-		// throw.
-		RButworzonejBroni = utworzonaBron.GetComponent<Rigidbody>();
-		RButworzonejBroni.AddForce(pktUtworzeniaBroni.transform.TransformDirection(Vector3.forward)*1000f);
+		// With no ammo nothing was created this time, so nothing is pushed and the throw just ends.
+		if (utworzonaBron != null){
+			RButworzonejBroni = utworzonaBron.GetComponent<Rigidbody>();
+			RButworzonejBroni.AddForce(pktUtworzeniaBroni.transform.TransformDirection(Vector3.forward)*1000f);
+		}
 
 		przestanStrzelac();
 		

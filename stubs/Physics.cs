@@ -84,21 +84,25 @@ namespace UnityEngine
         }
     }
 
-    // Forces change the velocity; gravity pulls; the body stops where it first touches a solid collider.
+    // Forces change the velocity; gravity pulls; the body stops and rests where it first touches a
+    // solid collider, until a new force moves it.
     public class Rigidbody : Component
     {
         public bool isKinematic, useGravity = true;
         public float mass = 1;
         public Vector3 velocity;
+        bool resting;
 
         public void AddForce(Vector3 force)
         {
-            if (!isKinematic) velocity = velocity + force / mass * Time.deltaTime;
+            if (isKinematic) return;
+            velocity = velocity + force / mass * Time.deltaTime;
+            resting = false;
         }
 
         internal void Step(List<Collider> all)
         {
-            if (isKinematic) return;
+            if (isKinematic || resting) return;
             if (useGravity) velocity.y -= 9.81f * Time.deltaTime;
             Vector3 d = velocity * Time.deltaTime;
             int steps = Math.Max(1, (int)Math.Ceiling(d.magnitude / 0.25f));
@@ -110,6 +114,7 @@ namespace UnityEngine
                     && !Physics.ignored.Contains(Physics.Key(m, o)) && Physics.Overlap(m, o))))
                 {
                     velocity = Vector3.zero;
+                    resting = true;
                     return;
                 }
             }

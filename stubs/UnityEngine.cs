@@ -408,7 +408,8 @@ namespace UnityEngine
 
         internal void Step()
         {
-            float left = remainingDistance - stoppingDistance;
+            // It stops just inside its stopping distance.
+            float left = remainingDistance - stoppingDistance + 0.05f;
             if (!hasPath || left <= 0) return;
             Vector3 d = destination - transform.position;
             d.y = 0;

@@ -24,10 +24,11 @@ public abstract class Gra : IDisposable
     protected static bool Exists(string name) { return Engine.FindAll<Transform>().Any(t => t.name == name); }
 
     // The first unit of that kind's spawn point, put at a place of the test's, facing the player.
-    protected przeciwnikCtrl Enemy(spawnPoint.rodzajJednostki kind, float x, float z)
+    protected przeciwnikCtrl Enemy(spawnPoint.rodzajJednostki kind, float x, float z, float playerX = 0, float playerZ = 0)
     {
         Start(kind);
         Engine.Run(1.1f);
+        l.player.transform.position = new Vector3(playerX, 0, playerZ);
         przeciwnikCtrl e = Enemies.Single();
         e.transform.position = new Vector3(x, 0, z);
         e.transform.rotation = Quaternion.LookRotation(l.player.transform.position - e.transform.position);

@@ -1,6 +1,7 @@
 using System.Linq;
 using globalData;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -304,11 +305,54 @@ public class ZadaniaTests : Gra
     public void J16_ANewBlockSnapsToItsNeighbour()
     {
         Start();
-        GameObject block = new GameObject("c_kamien") { tag = "c_kamien" };
-        block.AddComponent<BoxCollider>().size = new Vector3(2.5f, 2.5f, 2.5f);
-        block.AddComponent<przyblizSzescian>();
-        block.transform.position = new Vector3(8, 1.25f, 7.5f);
+        GameObject block = Object.Instantiate(Resources.Load("szescianyDoBudowania/c_kamien"), new Vector3(8, 1.25f, 7.5f), Quaternion.identity) as GameObject;
         Engine.Step();
         Assert.Equal(new Vector3(8, 1.25f, 6.5f).ToString(), block.transform.position.ToString());
+    }
+
+    [Fact]
+    public void J17_ADraggedItemFollowsThePointerAndGoesBackToItsSlot()
+    {
+        Start();
+        systemDragAndDrop item = l.items1.GetChild(0).GetChild(0).GetChild(0).GetComponent<systemDragAndDrop>();
+        PointerEventData pointer = new PointerEventData { position = new Vector2(120, 80) };
+        item.OnBeginDrag(pointer);
+        Assert.Same(item.transform.root, item.transform.parent);
+        Assert.False(item.GetComponent<CanvasGroup>().blocksRaycasts);
+        item.OnDrag(pointer);
+        Assert.Equal(new Vector3(120, 80, 0).ToString(), item.transform.position.ToString());
+        item.OnEndDrag(pointer);
+        Assert.Same(l.items1.GetChild(0).GetChild(0), item.transform.parent);
+        Assert.Equal(Vector3.zero.ToString(), item.transform.localPosition.ToString());
+        Assert.True(item.GetComponent<CanvasGroup>().blocksRaycasts);
+    }
+
+    [Fact]
+    public void J18_ADroppedItemPlacesItsBlockThatIsTurnedAndSubmittedOrCancelled()
+    {
+        Start();
+        Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(8, 0, 8));
+        Cmd(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag c_kamien {0} {1}", at.x, at.y));
+        GameObject block = dane.stworzonyItem;
+        Assert.Equal("c_kamien(Clone)", block.name);
+        Assert.Equal(new Vector3(8, 1.25f, 6.5f).ToString(), block.transform.position.ToString());
+        Assert.True(l.panel.gameObject.activeSelf);
+        Assert.Equal(Camera.main.WorldToScreenPoint(block.transform.position).ToString(), l.panel.transform.position.ToString());
+        Cmd("right");
+        Assert.Equal(1, block.transform.TransformDirection(Vector3.forward).x, 3);
+        Cmd("left");
+        Cmd("left");
+        Assert.Equal(-1, block.transform.TransformDirection(Vector3.forward).x, 3);
+        Cmd("submit");
+        Assert.False(l.panel.gameObject.activeSelf);
+        Assert.Equal(499, PlayerPrefs.GetInt("c_kamien_count"));
+        Assert.Equal("499", Label(l.items1, 0));
+
+        Cmd(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag c_kamien {0} {1}", at.x, at.y));
+        GameObject second = dane.stworzonyItem;
+        Cmd("cancel");
+        Assert.True(second == null && block != null);
+        Assert.False(l.panel.gameObject.activeSelf);
+        Assert.Equal(499, PlayerPrefs.GetInt("c_kamien_count"));
     }
 }

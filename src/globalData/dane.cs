@@ -107,8 +107,8 @@ namespace globalData
         }
 
         /// <summary>
-        /// Stores the price for odejmnijMonety and checks it against the saved coin count rather
-        /// than monetyWartosc, because purchases change only the saved value.
+        /// Stores the price for odejmnijMonety and checks it against the saved coin count, which
+        /// monetyWartosc always equals.
         /// </summary>
         public static void sprawdzCzyMamMonety(int monety)
         {
@@ -184,13 +184,14 @@ namespace globalData
         }
 
         /// <summary>
-        /// Works on the saved value, so monetyWartosc is not changed here; the price must be set by
-        /// sprawdzCzyMamMonety first.
+        /// Lowers the saved value and monetyWartosc alike, so a later kolekcjaMonet adds to the
+        /// right total; the price must be set by sprawdzCzyMamMonety first.
         /// </summary>
         public static void odejmnijMonety()
         {
             int i = PlayerPrefs.GetInt("monety");
             i -= ilePotrzebujeMonetDoKupna;
+            monetyWartosc = i;
             PlayerPrefs.SetInt("monety", i);
             monety.text = "x" + i.ToString();
         }
