@@ -34,6 +34,7 @@ public class Level
     public static void Start(params spawnPoint.rodzajJednostki[] kinds)
     {
         PlayerPrefs.DeleteAll();
+        UnityEngine.Random.InitState(1);
         Engine.errors.Clear();
         CnInputManager.SetAxis("Horizontal", 0);
         CnInputManager.SetAxis("Vertical", 0);
@@ -136,7 +137,7 @@ public class Level
         foreach (string tag in Blocks)
         {
             GameObject item = new GameObject(tag) { tag = tag };
-            item.AddComponent<loadDataItemu>().txt = Label("ilosc", item.transform);
+            item.AddComponent<loadDataItemu>().txt = Label(tag, item.transform);
             item.AddComponent<systemDragAndDrop>();
             item.AddComponent<CanvasGroup>();
             Resources.Register("szescianyDoTabeli/" + tag, item);

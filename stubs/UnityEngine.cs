@@ -282,7 +282,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        internal static System.Random generator = new System.Random(1);
+        static System.Random generator = new System.Random(1);
+        public static void InitState(int seed) { generator = new System.Random(seed); }
         public static int Range(int min, int max) { return generator.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
     }
@@ -321,11 +322,10 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip, lastOneShot;
-        public bool isPlaying;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; isPlaying = true; }
+        public AudioClip lastOneShot;
+        public void Play() { }
+        public void Stop() { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
     }
 
     public class ParticleSystem : Component

@@ -143,6 +143,22 @@ public class ZasadyTests : Gra
     }
 
     [Fact]
+    public void ARunnerStrikesWithinReach_AHunterComesFromTheStart()
+    {
+        przeciwnikCtrl runner = Enemy(Kind.MCSkins2, 0, 11);
+        Engine.Run(3f);
+        Assert.InRange(runner.transform.position.z, 4.9f, 5.1f);
+        Assert.True(dane.hpWartosc < 500);
+
+        Start(Kind.MCSkins4);
+        Engine.Run(1.1f);
+        przeciwnikCtrl hunter = Enemies.Single();
+        Engine.Run(2f);
+        Assert.True(hunter.nma.enabled);
+        Assert.InRange(hunter.transform.position.z, 60 - 2 * 3.5f - 0.5f, 60 - 2 * 3.5f);
+    }
+
+    [Fact]
     public void AThrowerThrowsEvery0967Seconds()
     {
         Enemy(Kind.MCSkins5, 0, 8);
@@ -168,6 +184,25 @@ public class ZasadyTests : Gra
         Assert.Equal(500, dane.hpWartosc);
         Assert.DoesNotContain(Engine.FindAll<BoxCollider>(), c => c.tag == "c_kamien");
         Assert.Contains(Engine.FindAll<Transform>(), t => t.name == "c_kamien(Clone)" && t.GetComponent<Collider>() == null);
+    }
+
+    [Fact]
+    public void LaunchersAimWhileIdle_BombersDropNearTheirPathsEnd()
+    {
+        Start(Kind.WyrzutnieRakiet, Kind.Bombowce);
+        Engine.Run(6f);
+        przeciwnikCtrl launcher = Enemies.Single(e => e.name.StartsWith("wyrzutnia"));
+        Vector3 toPlayer = (l.player.transform.position - launcher.transform.position).normalized;
+        Assert.True(Vector3.Dot(launcher.transform.TransformDirection(Vector3.forward), toPlayer) > 0.99f);
+        Assert.Contains(Engine.FindAll<obiektRzucany>(), r => r.name == "rakieta(Clone)");
+        Assert.DoesNotContain(Engine.FindAll<obiektRzucany>(), r => r.name == "bomba(Clone)");
+        Engine.Run(24f);
+        przeciwnikCtrl bomber = Enemies.Single(e => e.name.StartsWith("bombowiec"));
+        Assert.InRange(bomber.nma.remainingDistance, 19, 20);
+        bool dropped = false;
+        for (int i = 0; i < 300; i++, Engine.Step())
+            dropped |= Engine.FindAll<obiektRzucany>().Any(b => b.name == "bomba(Clone)" && Vector3.Distance(b.transform.position, bomber.transform.position) < 3);
+        Assert.True(dropped);
     }
 
     [Fact]
