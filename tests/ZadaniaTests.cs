@@ -190,11 +190,13 @@ public class ZadaniaTests : Gra
     {
         Start();
         Cmd("jump");
-        Engine.Run(0.3f);
-        float top = l.player.transform.position.y;
-        Assert.True(top > 0.3f);
-        Cmd("jump");
-        Engine.Run(2f);
+        float top = 0;
+        for (int i = 0; i < 100; i++, Engine.Step())
+        {
+            top = System.Math.Max(top, l.player.transform.position.y);
+            if (i == 40) Cmd("jump");
+        }
+        Assert.InRange(top, 4.5f, 5.5f);
         Assert.Equal(0, l.player.transform.position.y, 2);
 
         Cmd("jetpack");
