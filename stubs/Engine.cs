@@ -57,8 +57,7 @@ namespace UnityEngine
         // Destroys every scene object and builds the level anew; static fields live on.
         public static void LoadScene(int index)
         {
-            foreach (GameObject o in objects.ToList()) Kill(o);
-            objects.Clear();
+            foreach (GameObject o in objects.Where(o => o.transform.parent is null).ToList()) Kill(o);
             invokes.Clear();
             coroutines.Clear();
             destroyQueue.Clear();

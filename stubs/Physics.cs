@@ -71,12 +71,14 @@ namespace UnityEngine
                 if (motion.y > 0) isGrounded = false;
                 return;
             }
-            float bottom = Min.y, floor = float.NegativeInfinity;
+            min = Min;
+            max = Max;
+            float bottom = min.y, floor = float.NegativeInfinity;
             foreach (Collider c in Physics.Solid())
             {
                 Vector3 cmin = c.Min, cmax = c.Max;
                 if (c.gameObject != gameObject && cmax.y <= bottom + 0.01f && cmax.y > floor
-                    && cmin.x < Max.x && cmax.x > Min.x && cmin.z < Max.z && cmax.z > Min.z)
+                    && cmin.x < max.x && cmax.x > min.x && cmin.z < max.z && cmax.z > min.z)
                     floor = cmax.y;
             }
             isGrounded = bottom + motion.y <= floor;
