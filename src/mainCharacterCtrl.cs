@@ -104,8 +104,8 @@ public class mainCharacterCtrl : MonoBehaviour {
     bool koniecSkoku;
 
     /// <summary>
-    /// The position is raised by a growing step each frame: with 0.3, yPos grows by deltaTime/2
-    /// until it passes 0.3, so the last frames lift most.
+    /// The position is raised by the same step, deltaTime/2, that yPos grows by, until yPos
+    /// passes wartoscPodskoku, so with 0.3 the rise is about 0.3 at any frame rate.
     /// </summary>
     IEnumerator lecDoGory()
     {
@@ -114,7 +114,7 @@ public class mainCharacterCtrl : MonoBehaviour {
         while (yPos <= wartoscPodskoku)
         {
             yPos += Time.deltaTime / 2f;
-            transform.position = new Vector3(transform.position.x, transform.position.y + yPos, transform.position.z);
+            transform.position = new Vector3(transform.position.x, transform.position.y + Time.deltaTime / 2f, transform.position.z);
             yield return null;
         }
 
@@ -129,8 +129,9 @@ public class mainCharacterCtrl : MonoBehaviour {
     /// </summary>
     public void podskok()
     {
-        // Jumps only from the ground, so holding the button cannot chain jumps in the air.
-        if (_rBody.isGrounded)
+        // Jumps only from the ground, so holding the button cannot chain jumps in the air; a jump
+        // still rising counts as in the air, as isGrounded may keep its value from the ground.
+        if (_rBody.isGrounded && !koniecSkoku)
         {
             wartoscPodskoku = 0.3f;
             StartCoroutine("lecDoGory");

@@ -74,6 +74,7 @@ public class obiektRzucany : MonoBehaviour {
             //Wróg trafia w coś.
             if (coll.tag == "Player" ||coll.tag.Contains("c_"))
             {
+                przeciwnicyKtorzyDostali.Add(coll.gameObject);
                 //Gdy rzuca maszyna.
                 if(przezMaszyne)
                 {

@@ -361,8 +361,9 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 			if (mojeZachownie != zachowniePrzeciwnika.StojeIStrzelam)
 			{
-				// Moving enemies walk back home; Update turns the agent off once within 5 units of
-				// the start.
+				// Moving enemies walk back home, with the agent on again if a hit or its behaviour left
+				// it off; Update turns the agent off once within 5 units of the start.
+				nma.enabled = true;
 				nma.SetDestination (mojaPierwotnaPozycja);
 			}
 		}
@@ -475,11 +476,9 @@ public class przeciwnikCtrl : MonoBehaviour {
 				lukPociskSkrypt.rzucanyPrzezWroga = true;
 				lukPociskSkrypt.collPrzeciwnika = gameObject.GetComponent <Collider> ();
 
-				// Overwrites rb, the field dodajFizyke and resetujRb use, with the projectile's
-				// body.
-				rb = lukPocisk.GetComponent <Rigidbody> ();
+				var rbLukPocisk = lukPocisk.GetComponent <Rigidbody> ();
 
-				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection (Vector3.forward * 1000f));
+				rbLukPocisk.AddForce (mojPunktWyrzutu.transform.TransformDirection (Vector3.forward * 1000f));
 			}
 
 			else //Pozostala bron
@@ -529,10 +528,11 @@ public class przeciwnikCtrl : MonoBehaviour {
 						globalData.dane.hpGracza (-losoweHp);
 					}
 
-					else if (hit.collider.tag.Contains ("c_") || niszczeKlocki)
+					else if (hit.collider.tag.Contains ("c_") || (niszczeKlocki && Resources.Load ("szescianyDoZebrania/" + hit.collider.tag) != null))
 					{
 						// The tag doubles as a prefab path under Resources/szescianyDoZebrania, so
-						// every block tag needs a prefab of that name.
+						// every block tag needs a prefab of that name; without the "c_" tag only
+						// such a prefab marks a block.
 						Instantiate (Resources.Load ("szescianyDoZebrania/" + hit.collider.tag), hit.collider.transform.position, Quaternion.identity);
 
 						// These tags mark colliders on a child of a multi-part object, so the
@@ -849,9 +849,10 @@ public class przeciwnikCtrl : MonoBehaviour {
 				mojAnimator.Play ("dostal_anim", 0, 0f);
 			break;
 		}
-		// Agent stays off until a later dostalZBroni reaches dezorientuj or the enemy leaves and
-		// returns through the trigger.
+		// Halts the agent for one second, as dostalZBroni does; dezorientuj turns a moving
+		// enemy's agent back on.
 		nma.enabled = false;
+		Invoke ("dezorientuj", 1f);
 		zdrowie ();
 
 		mojeAudio.PlayOneShot (globalData.dane.gameCtrl.wszystkieDzwieki [9], 1f);
@@ -900,10 +901,11 @@ public class przeciwnikCtrl : MonoBehaviour {
 			globalData.dane.funkcjaPoziomow.dodajPunkt ();
 
 			// Objects named "pokemon" are counted as zombies and removed at once; the zombie
-			// counter drops here, so zniszcz must not run for them.
+			// counter and the spawn point's count drop here, so zniszcz must not run for them.
 			if (transform.name.Contains ("pokemon"))
 			{
 				globalData.dane.aktualnaIloscZombie--;
+				sp.aktualnaIloscJednostek--;
 				Destroy (gameObject);
 			}
 		}
@@ -1057,9 +1059,9 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 					} else 
 					{
-						// Melee weapons repeat every 0.967 s; the call after this block also
-						// schedules with interval 0, so both fall under the one IsInvoking check.
+						// Melee weapons repeat every 0.967 s; returning skips the gun schedule below.
 						InvokeRepeating ("strzelajWGracza", 0.967f, 0.967f);
+						return;
 					}
 					InvokeRepeating ("strzelajWGracza", 0.07f, czestotliwoscStrzelania);
 
@@ -1085,7 +1087,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 	{
 		if (rb != null)
 		{
-			rb.isKinematic = false;
+			rb.isKinematic = true;
 		}
 	}
 

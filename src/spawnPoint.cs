@@ -134,9 +134,6 @@ public class spawnPoint : MonoBehaviour {
 					}
 				break;
 			}	
-			// Counted even when the shared cap blocked the spawn, so a full global pool still uses
-			// up this point's maxIloscJednostek.
-			aktualnaIloscJednostek+=1;
 		}
 	}
 
@@ -145,6 +142,9 @@ public class spawnPoint : MonoBehaviour {
 	/// (3,5) picks 3 or 4.
 	/// </summary>
 	void dodajDoPlanszy(int min, int max, bool toJestPostac){
+		// Only a unit really added counts against this point's maxIloscJednostek, not a tick
+		// that the shared cap blocked.
+		aktualnaIloscJednostek+=1;
 		int losowaLiczba=0;
 		// Characters ignore min and max for the prefab and pick it from wyborJednostki; min and
 		// max only choose a texture from postacieTex.

@@ -344,9 +344,8 @@ public class strzelajZbroni : MonoBehaviour {
 	void aktualnijAmmoBroni(string bron){
 		int aktAmmo = PlayerPrefs.GetInt("ammo"+bron+"_m");
 		if (bron=="Minigun"){
-			// Minigun spends 2 to 9 rounds per sound tick, so the count can drop below zero before
-			// the next check.
-			aktAmmo-=UnityEngine.Random.Range(2,10);
+			// Minigun spends 2 to 9 rounds per sound tick, but never more than are loaded.
+			aktAmmo-=Mathf.Min(aktAmmo, UnityEngine.Random.Range(2,10));
 		}else{
 			aktAmmo-=1;
 		}
@@ -355,12 +354,13 @@ public class strzelajZbroni : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reload fills the magazine to exactly ileDodac and takes that many from the reserve even if
-	/// fewer are held; e.g. reserve 10 with ileDodac 20 leaves -10.
+	/// Reload fills the magazine to ileDodac, or with all the reserve holds when that is less; e.g.
+	/// reserve 10 with ileDodac 20 loads 10 and leaves 0.
 	/// </summary>
 	void przeladujAmmo(string bron, int ileDodac){
 		globalData.dane.gameCtrl.wlaczDzwiek(13);
 		int aktAmmo = PlayerPrefs.GetInt("ammo"+bron+"_k");
+		ileDodac = Mathf.Min(ileDodac, aktAmmo);
 		aktAmmo-=ileDodac;
 		PlayerPrefs.SetInt("ammo"+bron+"_k", aktAmmo);
 		PlayerPrefs.SetInt("ammo"+bron+"_m", ileDodac);

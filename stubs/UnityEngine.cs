@@ -271,6 +271,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float Infinity = float.PositiveInfinity;
+        public static int Min(int a, int b) { return Math.Min(a, b); }
     }
 
     public static class Time

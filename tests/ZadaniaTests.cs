@@ -194,18 +194,20 @@ public class ZadaniaTests : Gra
         for (int i = 0; i < 100; i++, Engine.Step())
         {
             top = System.Math.Max(top, l.player.transform.position.y);
-            if (i == 40) Cmd("jump");
+            if (i < 14) Cmd("jump");
         }
-        Assert.InRange(top, 4.5f, 5.5f);
+        Assert.InRange(top, 0.3f, 0.32f);
         Assert.Equal(0, l.player.transform.position.y, 2);
 
         Cmd("jetpack");
         Assert.False(l.jumpButton.activeSelf);
         Engine.Run(2f);
         float high = l.player.transform.position.y;
-        Assert.True(high > 5);
+        Assert.InRange(high, 0.5f, 0.52f);
         Engine.Run(1f);
         Assert.Equal(high, l.player.transform.position.y, 2);
+        high = 5;
+        l.player.transform.position = new Vector3(0, high, 0);
         Cmd("stick 0 1");
         Engine.Run(1f);
         Vector3 along = Camera.main.transform.TransformDirection(Vector3.forward);

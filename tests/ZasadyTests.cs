@@ -8,7 +8,7 @@ using Kind = spawnPoint.rodzajJednostki;
 public class ZasadyTests : Gra
 {
     [Fact]
-    public void AnEmptyMagazineReloadsFromTheReserveAndStops_AnEmptyReserveJustStops()
+    public void AnEmptyMagazineReloadsFromTheReserveAndStops_ASmallReserveLoadsAllItHolds_AnEmptyReserveJustStops()
     {
         Start();
         Cmd("weapon pistolet");
@@ -19,6 +19,15 @@ public class ZasadyTests : Gra
         Assert.Same(Sound(13), dane.glowneZrodloDzwieku.lastOneShot);
         Engine.Run(2f);
         Assert.Equal(20, PlayerPrefs.GetInt("ammoPistolet_m"));
+
+        Cmd("release");
+        PlayerPrefs.SetInt("ammoPistolet_m", 0);
+        PlayerPrefs.SetInt("ammoPistolet_k", 10);
+        Engine.Run(1f);
+        Cmd("fire");
+        Engine.Run(1f);
+        Assert.Equal("10/0", dane.ammoCount.text);
+        Assert.Equal(10, PlayerPrefs.GetInt("ammoPistolet_m"));
 
         Cmd("release");
         PlayerPrefs.SetInt("ammoPistolet_m", 0);
@@ -113,7 +122,7 @@ public class ZasadyTests : Gra
         Engine.Run(1.2f);
         Assert.Single(Enemies);
         Assert.Equal(1, dane.aktualnaIloscZombie);
-        Assert.Equal(1, l.spawns[Kind.MCSkins2].aktualnaIloscJednostek);
+        Assert.Equal(0, l.spawns[Kind.MCSkins2].aktualnaIloscJednostek);
     }
 
     [Fact]
@@ -126,6 +135,7 @@ public class ZasadyTests : Gra
         Engine.Run(0.1f);
         Assert.True(e == null);
         Assert.Equal(0, dane.aktualnaIloscZombie);
+        Assert.Equal(0, l.spawns[Kind.Pokemon1].aktualnaIloscJednostek);
         Assert.Equal("- POINTS: 1/3 -", l.levels.txt.text);
     }
 
@@ -150,6 +160,12 @@ public class ZasadyTests : Gra
         Assert.InRange(runner.transform.position.z, 4.9f, 5.1f);
         Assert.True(dane.hpWartosc < 500);
 
+        Enemy(Kind.MCSkins2, 0, 5);
+        Engine.Run(0.9f);
+        Assert.Equal(500, dane.hpWartosc);
+        Engine.Run(0.2f);
+        Assert.True(dane.hpWartosc < 500);
+
         Start(Kind.MCSkins4);
         Engine.Run(1.1f);
         przeciwnikCtrl hunter = Enemies.Single();
@@ -162,7 +178,7 @@ public class ZasadyTests : Gra
     public void AThrowerThrowsEvery0967Seconds()
     {
         Enemy(Kind.MCSkins5, 0, 8);
-        Engine.Run(1f);
+        Engine.Run(1.9f);
         Assert.Empty(Engine.FindAll<obiektRzucany>());
         Engine.Run(0.1f);
         Assert.Equal("granat(Clone)", Engine.FindAll<obiektRzucany>().Single().name);
@@ -212,6 +228,15 @@ public class ZasadyTests : Gra
         Engine.Run(0.2f);
         Assert.Equal(500, dane.hpWartosc);
         Assert.Contains(Engine.FindAll<Transform>(), t => t.name == "c_kamien(Clone)");
+
+        // One that breaks blocks without the "c_" tag as well leaves a wall with no collectible.
+        przeciwnikCtrl e = Enemy(Kind.MCSkins1, 0, 10);
+        e.niszczeKlocki = true;
+        GameObject wall = new GameObject("sciana");
+        wall.AddComponent<BoxCollider>().size = new Vector3(4, 4, 1);
+        wall.transform.position = new Vector3(0, 0, 5);
+        Engine.Run(1f);
+        Assert.True(wall != null);
     }
 
     [Fact]
