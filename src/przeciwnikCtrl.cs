@@ -192,26 +192,24 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 			if (mojeZachownie == zachowniePrzeciwnika.StojeIRzucamPrzedmiotami)
 			{
-				// Cases follow the declaration order of rodzajRzucanejBroni (0 Granat to 3 Topor),
-				// so reordering the enum changes which child is shown.
-				switch ((int) mojaBronRzucana) 
+				switch (mojaBronRzucana) 
 				{
-					case 0:
+					case rodzajRzucanejBroni.Granat:
 						bron = mojeBronie.FindChild ("granat").gameObject;
 						bron.SetActive (true);
 					break;
 
-					case 1:
+					case rodzajRzucanejBroni.Koktajl:
 						bron = mojeBronie.FindChild ("koktajl").gameObject;
 						bron.SetActive (true);
 					break;
 
-					case 2:
+					case rodzajRzucanejBroni.C4:
 						bron = mojeBronie.FindChild ("c4").gameObject;
 						bron.SetActive (true);
 					break;
 
-					case 3:
+					case rodzajRzucanejBroni.Topor:
 						bron = mojeBronie.FindChild ("topor").gameObject;
 						bron.SetActive (true);
 					break;
@@ -220,75 +218,74 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 			else 
 			{
-				// Cases follow the declaration order of bronPrzecwinika; each child under
-				// mojeBronie must carry exactly the name given, and pistol, shotgun and M16 need a
-				// ParticleSystem as their first child.
-				switch ((int) mojaBron) 
+				// Each child under mojeBronie must carry exactly the name given, and pistol, shotgun
+				// and M16 need a ParticleSystem as their first child.
+				switch (mojaBron) 
 				{
 
-					case 0: //P
+					case bronPrzecwinika.Pistolet:
 						bron = mojeBronie.FindChild ("pistolet").gameObject;
 						bron.SetActive (true);
 						bronEfekt = bron.transform.GetChild (0).GetComponent <ParticleSystem> ();
 						break;
 
-					case 1: //SG
+					case bronPrzecwinika.Shotgun:
 						bron = mojeBronie.FindChild ("shotgun").gameObject;
 						bron.SetActive (true);
 						bronEfekt = bron.transform.GetChild (0).GetComponent <ParticleSystem> ();
 						mojAnimator.SetBool ("shotgun", true);
 						break;
 
-					case 2: //M16
+					case bronPrzecwinika.M16:
 						bron = mojeBronie.FindChild ("m16").gameObject;
 						bron.SetActive (true);
 						bronEfekt = bron.transform.GetChild (0).GetComponent <ParticleSystem> ();
 						mojAnimator.SetBool ("m16", true);
 						break;
 
-					case 3:
+					case bronPrzecwinika.Luk:
 						bron = mojeBronie.FindChild ("luk").gameObject;
 						bron.SetActive (true);
 						mojAnimator.SetBool ("shotgun", true);
 						break;
 
-					case 4: 
+					case bronPrzecwinika.MieczSzeroki:
 						bron = mojeBronie.FindChild ("mieczSzeroki").gameObject;
 						bron.SetActive (true);
 						break;
 
-					case 5:
+					case bronPrzecwinika.Kusza:
 						bron = mojeBronie.FindChild ("kusza").gameObject;
 						bron.SetActive (true);
 						mojAnimator.SetBool ("shotgun", true);
 						break;
 
-					case 6:
+					case bronPrzecwinika.MieczWaski:
 						bron = mojeBronie.FindChild ("mieczWaski").gameObject;
 						bron.SetActive (true);
 						break;
 
-					case 7:
+					case bronPrzecwinika.Tasak:
 						bron = mojeBronie.FindChild ("tasak").gameObject;
 						bron.SetActive (true);
 						break;
 
-					case 8:
+					case bronPrzecwinika.Kosa:
 						bron = mojeBronie.FindChild ("kosa").gameObject;
 						bron.SetActive (true);
 						break;
 
-					case 9:
+					case bronPrzecwinika.NozDuzy:
 						bron = mojeBronie.FindChild ("nozDuzy").gameObject;
 						bron.SetActive (true);
 						break;
 
-					case 10:
+					case bronPrzecwinika.BronSredniowiecznaA:
 						bron = mojeBronie.FindChild ("bronSredniowiecznaA").gameObject;
 						bron.SetActive (true);
 						break;
 
-					case 11:
+					case bronPrzecwinika.BronSredniowiecznaB:
 						bron = mojeBronie.FindChild ("bronSredniowiecznaB").gameObject;
 						bron.SetActive (true);
 						break;
@@ -373,8 +370,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 	{
 		if (gjwo)
 		{
-			// Cast 0 is StojeIStrzelam.
-			if ((int) mojeZachownie == 0 || mojeZachownie == zachowniePrzeciwnika.StojeIRzucamPrzedmiotami) //stoje i strzelam itp.
+			if (mojeZachownie == zachowniePrzeciwnika.StojeIStrzelam || mojeZachownie == zachowniePrzeciwnika.StojeIRzucamPrzedmiotami) //stoje i strzelam itp.
 			{
 				patrzNaGraczIStrzelaj ();
 			}
@@ -400,8 +396,8 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 			else if (mojeZachownie == zachowniePrzeciwnika.BiegneDoGraczaIStrzelam || mojeZachownie == zachowniePrzeciwnika.BiegneDoGraczaIStrzelamBezPrzerwy) //biegne i strzelam
 			{
-				// Cast 0 is Czlowiekiem; machines keep 20 units away, people 5.
-				if ((int) kimJestem != 0) //jezeli nie jest czlowiekiem
+				// Machines keep 20 units away, people 5.
+				if (kimJestem != rodzajPrzeciwnika.Czlowiekiem) //jezeli nie jest czlowiekiem
 				{
 					nma.stoppingDistance = 20f;
 				}
@@ -575,14 +571,14 @@ public class przeciwnikCtrl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Cases follow rodzajRzucanejBroni order and read mojeRzucaneBronie indices 0 to 3; objects
-	/// spawn at mojPunktWystrzalu but fly along mojPunktWyrzutu's forward.
+	/// Granat to Topor read mojeRzucaneBronie indices 0 to 3; objects spawn at
+	/// mojPunktWystrzalu but fly along mojPunktWyrzutu's forward.
 	/// </summary>
 	void rzucWGraczaPrzedmiotem()
 	{
-		switch ((int) mojaBronRzucana) 
+		switch (mojaBronRzucana) 
 		{
-			case 0:
+			case rodzajRzucanejBroni.Granat:
 			{
 				var granat = Instantiate (mojeRzucaneBronie [0], mojPunktWystrzalu.position, Quaternion.identity) as GameObject;
 				var granarSkrypt = granat.GetComponent ("obiektRzucany") as obiektRzucany;
@@ -596,7 +592,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 				break;
 			}
 
-			case 1:
+			case rodzajRzucanejBroni.Koktajl:
 			{
 				var koktajl = Instantiate (mojeRzucaneBronie [1], mojPunktWystrzalu.position, Quaternion.identity) as GameObject;
 				var koktajlSkrypt = koktajl.GetComponent ("obiektRzucany") as obiektRzucany;
@@ -610,7 +606,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 				break;
 			}
 
-			case 2:
+			case rodzajRzucanejBroni.C4:
 			{
 				var C4 = Instantiate (mojeRzucaneBronie [2], mojPunktWystrzalu.position, Quaternion.identity) as GameObject;
 				var C4Skrypt = C4.GetComponent ("obiektRzucany") as obiektRzucany;
@@ -624,7 +620,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 				break;
 			}
 
-			case 3:
+			case rodzajRzucanejBroni.Topor:
 			{
 				var topor = Instantiate (mojeRzucaneBronie [3], mojPunktWystrzalu.position, Quaternion.identity) as GameObject;
 				var toporSkrypt = topor.GetComponent ("obiektRzucany") as obiektRzucany;
@@ -744,8 +740,8 @@ public class przeciwnikCtrl : MonoBehaviour {
 			proxyEfekt.transform.parent = trafionaPostac.transform;
 		}
 
-		// Enum compared with 0 means Czlowiekiem; machines play sound 11, people 9.
-		if (kimJestem != 0) //Nie - człowiek (maszyna)
+		// Machines play sound 11, people 9.
+		if (kimJestem != rodzajPrzeciwnika.Czlowiekiem) //Nie - człowiek (maszyna)
 		{
 			mojeAudio.PlayOneShot (globalData.dane.gameCtrl.wszystkieDzwieki [11], 1f);
 		}
@@ -790,7 +786,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 			
 		zdrowie ();
 
-		if (kimJestem != 0) //Nie - człowiek
+		if (kimJestem != rodzajPrzeciwnika.Czlowiekiem) //Nie - człowiek
 		{
 			mojeAudio.PlayOneShot (globalData.dane.gameCtrl.wszystkieDzwieki [11], 1f);
 		}
@@ -917,7 +913,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 	/// </summary>
 	void zniszcz ()
 	{
-		if (kimJestem == 0) //człowiek
+		if (kimJestem == rodzajPrzeciwnika.Czlowiekiem) //człowiek
 		{
 			if (!mr.isVisible) //oraz nie jest widoczny
 			{
@@ -1021,7 +1017,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 			mojAnimator.SetBool ("strzela", true);
 		}
 
-		if (kimJestem == 0) //Czlowiek
+		if (kimJestem == rodzajPrzeciwnika.Czlowiekiem) //Czlowiek
 		{
 			if (!IsInvoking ("strzelajWGracza")) //funkcja powinna wykonac sie raz
 			{
