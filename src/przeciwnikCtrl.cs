@@ -2,9 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Drives one enemy: the detection trigger sets gjwo, Update moves and aims, strzelamWGracza
-/// schedules strzelajWGracza with InvokeRepeating, and the hit methods lower mojeZdrowie until
-/// zdrowie starts removal.
+/// Drives one enemy: the detection trigger sets graczJestWObszarze, Update moves and aims,
+/// strzelamWGracza schedules strzelajWGracza with InvokeRepeating, and the hit methods lower
+/// mojeZdrowie until zdrowie starts removal.
 /// </summary>
 public class przeciwnikCtrl : MonoBehaviour {
 
@@ -46,7 +46,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 	/// True while the player is inside the trigger or behaviour is
 	/// BiegneDoGraczaIStrzelamBezPrzerwy; Update only chases, aims and shoots while it is set.
 	/// </summary>
-	private bool gjwo;
+	private bool graczJestWObszarze;
 	
 	[Header ("---Ile HP, odbiera mi poszczególna broń? (na strzał)---")]
 
@@ -305,14 +305,14 @@ public class przeciwnikCtrl : MonoBehaviour {
 		else if (kimJestem == rodzajPrzeciwnika.WyrzutniaRakiet)
 		{
 			// A launcher skips the always-chase setup below; Update aims it through the last
-			// branch whenever gjwo is false.
+			// branch whenever graczJestWObszarze is false.
 			return;
 		}
 
 		// Always-chase enemies start hunting at once instead of waiting for the trigger.
 		if (mojeZachownie == zachowniePrzeciwnika.BiegneDoGraczaIStrzelamBezPrzerwy)
 		{
-			gjwo = true;
+			graczJestWObszarze = true;
 			nma.enabled = true;
 			if (mojAnimator != null) 
 			{
@@ -326,7 +326,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 	{
 		if (coll.tag == "Player")
 		{
-			gjwo = true;
+			graczJestWObszarze = true;
 
 			if (mojeZachownie == zachowniePrzeciwnika.BiegneDoGracza || mojeZachownie == zachowniePrzeciwnika.BiegneDoGraczaIStrzelam)
 			{
@@ -344,7 +344,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		// Always-chase enemies never give up, so leaving the trigger is ignored for them.
 		if((coll.tag == "Player" && mojeZachownie != zachowniePrzeciwnika.BiegneDoGraczaIStrzelamBezPrzerwy))
 		{
-			gjwo = false;
+			graczJestWObszarze = false;
 			CancelInvoke ("strzelajWGracza");
 			if (mojAnimator != null)
 			{
@@ -368,7 +368,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 	void Update () 
 	{
-		if (gjwo)
+		if (graczJestWObszarze)
 		{
 			if (mojeZachownie == zachowniePrzeciwnika.StojeIStrzelam || mojeZachownie == zachowniePrzeciwnika.StojeIRzucamPrzedmiotami) //stoje i strzelam itp.
 			{
@@ -465,7 +465,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 				// Index 4 of mojeRzucaneBronie must hold the arrow or bolt prefab; indices 0 to 3
 				// are the thrown items.
 				var lukPocisk = Instantiate (mojeRzucaneBronie [4], mojPunktWyrzutu.position, Quaternion.identity) as GameObject;
-				var lukPociskSkrypt = lukPocisk.GetComponent ("obiektRzucany") as obiektRzucany;
+				var lukPociskSkrypt = lukPocisk.GetComponent <obiektRzucany> ();
 
 				lukPocisk.transform.rotation = mojPunktWyrzutu.rotation;
 
@@ -581,10 +581,10 @@ public class przeciwnikCtrl : MonoBehaviour {
 			case rodzajRzucanejBroni.Granat:
 			{
 				var granat = Instantiate (mojeRzucaneBronie [0], mojPunktWystrzalu.position, Quaternion.identity) as GameObject;
-				var granarSkrypt = granat.GetComponent ("obiektRzucany") as obiektRzucany;
+				var granatSkrypt = granat.GetComponent <obiektRzucany> ();
 
-				granarSkrypt.rzucanyPrzezWroga = true;
-				granarSkrypt.collPrzeciwnika = gameObject.GetComponent <Collider> ();
+				granatSkrypt.rzucanyPrzezWroga = true;
+				granatSkrypt.collPrzeciwnika = gameObject.GetComponent <Collider> ();
 
 				var rbGranat = granat.GetComponent <Rigidbody> ();
 
@@ -595,7 +595,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 			case rodzajRzucanejBroni.Koktajl:
 			{
 				var koktajl = Instantiate (mojeRzucaneBronie [1], mojPunktWystrzalu.position, Quaternion.identity) as GameObject;
-				var koktajlSkrypt = koktajl.GetComponent ("obiektRzucany") as obiektRzucany;
+				var koktajlSkrypt = koktajl.GetComponent <obiektRzucany> ();
 
 				koktajlSkrypt.rzucanyPrzezWroga = true;
 				koktajlSkrypt.collPrzeciwnika = gameObject.GetComponent <Collider> ();
@@ -609,7 +609,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 			case rodzajRzucanejBroni.C4:
 			{
 				var C4 = Instantiate (mojeRzucaneBronie [2], mojPunktWystrzalu.position, Quaternion.identity) as GameObject;
-				var C4Skrypt = C4.GetComponent ("obiektRzucany") as obiektRzucany;
+				var C4Skrypt = C4.GetComponent <obiektRzucany> ();
 
 				C4Skrypt.rzucanyPrzezWroga = true;
 				C4Skrypt.collPrzeciwnika = gameObject.GetComponent <Collider> ();
@@ -623,7 +623,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 			case rodzajRzucanejBroni.Topor:
 			{
 				var topor = Instantiate (mojeRzucaneBronie [3], mojPunktWystrzalu.position, Quaternion.identity) as GameObject;
-				var toporSkrypt = topor.GetComponent ("obiektRzucany") as obiektRzucany;
+				var toporSkrypt = topor.GetComponent <obiektRzucany> ();
 
 				toporSkrypt.rzucanyPrzezWroga = true;
 				toporSkrypt.collPrzeciwnika = gameObject.GetComponent <Collider> ();
@@ -656,7 +656,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		var rakietaGO = Instantiate (rakieta, mojPunktWystrzalu.position, Quaternion.identity) as GameObject;
 		rakietaGO.transform.rotation = mojPunktWystrzalu.rotation;
 
-		obiektRzucany rakietaSkrypt = rakietaGO.GetComponent ("obiektRzucany") as obiektRzucany;
+		obiektRzucany rakietaSkrypt = rakietaGO.GetComponent <obiektRzucany> ();
 		rakietaSkrypt.rzucanyPrzezWroga = true;
 		// Marks the rocket as fired by a machine for obiektRzucany.
 		rakietaSkrypt.przezMaszyne = true; //specjalnie rozpatrywany model
@@ -868,7 +868,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 			Destroy(sphere);
 			Destroy(bron);
 
-			gjwo = false;
+			graczJestWObszarze = false;
 
 			CancelInvoke ("strzelajWGracza"); //Zatrzymujemy metodę, która strzela
 			

@@ -56,7 +56,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component, new() { return Attach(new T()); }
         public T GetComponent<T>() where T : class { return components.OfType<T>().FirstOrDefault(); }
         public T[] GetComponents<T>() where T : class { return components.OfType<T>().ToArray(); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
     }
 
     public class Component : Object
@@ -66,7 +65,6 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
     }
 
     public class Behaviour : Component
