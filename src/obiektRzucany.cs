@@ -87,17 +87,17 @@ public class obiektRzucany : MonoBehaviour {
                     {
                         //Gdy przedmiot rzucony przez maszynę trafi w kostkę.
 
-                        Instantiate(Resources.Load("szescianyDoZebrania/" + coll.GetComponent<Collider>().tag), coll.GetComponent<Collider>().transform.position,Quaternion.identity);
+                        Instantiate(Resources.Load("szescianyDoZebrania/" + coll.tag), coll.transform.position,Quaternion.identity);
 
                         //Gdy obiekt, który był rzucony przez inną maszynę trafił w drzwi, lodówkę, lub okno. Obiekt nadrzędny tego wszystkiego, to musi zostać usunięty.
-                        if (coll.GetComponent<Collider>().tag.Contains("x2") || coll.GetComponent<Collider>().tag == "c_drzwi1_obrot" || coll.GetComponent<Collider>().tag == "c_lodowka_obrot" ||
-                            coll.GetComponent<Collider>().tag.Contains("x4") || coll.GetComponent<Collider>().tag.Contains("x3") || coll.GetComponent<Collider>().tag== "c_okno_wysokie_obrot")
+                        if (coll.tag.Contains("x2") || coll.tag == "c_drzwi1_obrot" || coll.tag == "c_lodowka_obrot" ||
+                            coll.tag.Contains("x4") || coll.tag.Contains("x3") || coll.tag== "c_okno_wysokie_obrot")
                         {
-                            Destroy(coll.GetComponent<Collider>().transform.parent.gameObject);
+                            Destroy(coll.transform.parent.gameObject);
                         }
                         else
                         {
-                            Destroy(coll.transform.transform.gameObject);
+                            Destroy(coll.gameObject);
                         }
                     }
                 }
