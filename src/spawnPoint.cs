@@ -170,48 +170,48 @@ public class spawnPoint : MonoBehaviour {
 						
 			}else{
 				if (wyborJednostki==rodzajJednostki.MCSkins2){
-					GameObject obiekt2 = Instantiate(wszystkieJednostki[10], pozycja + new Vector3(0,0,0), Quaternion.identity) as GameObject;
+					GameObject obiekt2 = Instantiate(wszystkieJednostki[10], pozycja, Quaternion.identity) as GameObject;
 					Renderer rend = obiekt2.GetComponent<Renderer>();
 					przeciwnikCtrl skrypt = obiekt2.GetComponent<przeciwnikCtrl>();
 					skrypt.sp=this;
 					rend.material.mainTexture = postacieTex[losowaLiczba];
 				}else if (wyborJednostki==rodzajJednostki.MCSkins3){
-					GameObject obiekt3 = Instantiate(wszystkieJednostki[11], pozycja + new Vector3(0,0,0), Quaternion.identity) as GameObject;
+					GameObject obiekt3 = Instantiate(wszystkieJednostki[11], pozycja, Quaternion.identity) as GameObject;
 					Renderer rend = obiekt3.GetComponent<Renderer>();
 					przeciwnikCtrl skrypt = obiekt3.GetComponent<przeciwnikCtrl>();
 					skrypt.sp=this;
 					rend.material.mainTexture = postacieTex[losowaLiczba];
 				}else if (wyborJednostki==rodzajJednostki.MCSkins4){
-					GameObject obiekt4 = Instantiate(wszystkieJednostki[12], pozycja + new Vector3(0,0,0), Quaternion.identity) as GameObject;
+					GameObject obiekt4 = Instantiate(wszystkieJednostki[12], pozycja, Quaternion.identity) as GameObject;
 					Renderer rend = obiekt4.GetComponent<Renderer>();
 					przeciwnikCtrl skrypt = obiekt4.GetComponent<przeciwnikCtrl>();
 					skrypt.sp=this;
 					rend.material.mainTexture = postacieTex[losowaLiczba];
 				}else if (wyborJednostki==rodzajJednostki.MCSkins5){
-					GameObject obiekt5 = Instantiate(wszystkieJednostki[13], pozycja + new Vector3(0,0,0), Quaternion.identity) as GameObject;
+					GameObject obiekt5 = Instantiate(wszystkieJednostki[13], pozycja, Quaternion.identity) as GameObject;
 					Renderer rend = obiekt5.GetComponent<Renderer>();
 					przeciwnikCtrl skrypt = obiekt5.GetComponent<przeciwnikCtrl>();
 					skrypt.sp=this;
 					rend.material.mainTexture = postacieTex[losowaLiczba];
 				}else if (wyborJednostki==rodzajJednostki.Pokemon1){
 					// Pokemon prefabs keep their own material; no texture is assigned.
-					GameObject obiekt14 = Instantiate(wszystkieJednostki[14], pozycja + new Vector3(0,0,0), Quaternion.identity) as GameObject;
+					GameObject obiekt14 = Instantiate(wszystkieJednostki[14], pozycja, Quaternion.identity) as GameObject;
 					przeciwnikCtrl skrypt = obiekt14.GetComponent<przeciwnikCtrl>();
 					skrypt.sp=this;
 				}else if (wyborJednostki==rodzajJednostki.Pokemon2){
-					GameObject obiekt15 = Instantiate(wszystkieJednostki[15], pozycja + new Vector3(0,0,0), Quaternion.identity) as GameObject;
+					GameObject obiekt15 = Instantiate(wszystkieJednostki[15], pozycja, Quaternion.identity) as GameObject;
 					przeciwnikCtrl skrypt = obiekt15.GetComponent<przeciwnikCtrl>();
 					skrypt.sp=this;
 				}else if (wyborJednostki==rodzajJednostki.Pokemon3){
-					GameObject obiekt16 = Instantiate(wszystkieJednostki[16], pozycja + new Vector3(0,0,0), Quaternion.identity) as GameObject;
+					GameObject obiekt16 = Instantiate(wszystkieJednostki[16], pozycja, Quaternion.identity) as GameObject;
 					przeciwnikCtrl skrypt = obiekt16.GetComponent<przeciwnikCtrl>();
 					skrypt.sp=this;
 				}else if (wyborJednostki==rodzajJednostki.Pokemon4){
-					GameObject obiekt17 = Instantiate(wszystkieJednostki[17], pozycja + new Vector3(0,0,0), Quaternion.identity) as GameObject;
+					GameObject obiekt17 = Instantiate(wszystkieJednostki[17], pozycja, Quaternion.identity) as GameObject;
 					przeciwnikCtrl skrypt = obiekt17.GetComponent<przeciwnikCtrl>();
 					skrypt.sp=this;
 				}else if (wyborJednostki==rodzajJednostki.Pokemon5){
-					GameObject obiekt18 = Instantiate(wszystkieJednostki[18], pozycja + new Vector3(0,0,0), Quaternion.identity) as GameObject;
+					GameObject obiekt18 = Instantiate(wszystkieJednostki[18], pozycja, Quaternion.identity) as GameObject;
 					przeciwnikCtrl skrypt = obiekt18.GetComponent<przeciwnikCtrl>();
 					skrypt.sp=this;
 				}
