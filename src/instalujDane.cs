@@ -131,14 +131,7 @@ public class instalujDane : MonoBehaviour {
         {
             foreach(GameObject it in itemy)
             {
-                GameObject i = it;
-                // The index is found again by reference, so itemy[index] is the same object as it;
-                // if a prefab appeared twice, the first match would be used.
-                int index = itemy.FindIndex(delegate (GameObject x)
-                {
-                    return x == i;
-                });
-                PlayerPrefs.SetInt(itemy[index].name + "_count", 500);
+                PlayerPrefs.SetInt(it.name + "_count", 500);
             }
 
             PlayerPrefs.SetInt("firstRun", 1);

@@ -338,7 +338,7 @@ public class strzelajZbroni : MonoBehaviour {
 		int aktAmmo = PlayerPrefs.GetInt("ammo"+bron+"_m");
 		aktAmmo-=1;
 		PlayerPrefs.SetInt("ammo"+bron+"_m", aktAmmo);
-		globalData.dane.ammoCount.text=(aktAmmo).ToString();
+		globalData.dane.ammoCount.text=aktAmmo.ToString();
 	}
 
 	void aktualnijAmmoBroni(string bron){
@@ -350,7 +350,7 @@ public class strzelajZbroni : MonoBehaviour {
 			aktAmmo-=1;
 		}
 		PlayerPrefs.SetInt("ammo"+bron+"_m", aktAmmo);
-		globalData.dane.ammoCount.text=(aktAmmo).ToString()+"/"+PlayerPrefs.GetInt("ammo"+bron+"_k").ToString();
+		globalData.dane.ammoCount.text=aktAmmo.ToString()+"/"+PlayerPrefs.GetInt("ammo"+bron+"_k").ToString();
 	}
 
 	/// <summary>
@@ -364,7 +364,6 @@ public class strzelajZbroni : MonoBehaviour {
 		aktAmmo-=ileDodac;
 		PlayerPrefs.SetInt("ammo"+bron+"_k", aktAmmo);
 		PlayerPrefs.SetInt("ammo"+bron+"_m", ileDodac);
-		int aktAmmo2 = PlayerPrefs.GetInt("ammo"+bron+"_m");
-		globalData.dane.ammoCount.text=(aktAmmo2).ToString()+"/"+aktAmmo.ToString();
+		globalData.dane.ammoCount.text=ileDodac.ToString()+"/"+aktAmmo.ToString();
 	}
 }
