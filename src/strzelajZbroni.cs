@@ -313,15 +313,15 @@ public class strzelajZbroni : MonoBehaviour {
 	}
 	
 	void strzelil(){
-		bool wys=false;
+		bool trafil=false;
 		RaycastHit hit;
 		float dlugosc = Mathf.Infinity;
 		if(bronTrzymanaWrece){
 			dlugosc=2f;
 		}
 		// Infinite length for guns; a hit counts only on colliders tagged "przeciwnik".
-		wys = Physics.Raycast(pktWystrzalu.position, pktWystrzalu.TransformDirection(Vector3.forward), out hit, dlugosc);
-		if (wys && hit.collider!=null && hit.collider.tag=="przeciwnik"){
+		trafil = Physics.Raycast(pktWystrzalu.position, pktWystrzalu.TransformDirection(Vector3.forward), out hit, dlugosc);
+		if (trafil && hit.collider!=null && hit.collider.tag=="przeciwnik"){
 			przeciwnikCtrl skrypt = hit.collider.GetComponent<przeciwnikCtrl>();
 			if (globalData.dane.nazwaAktualnejBroni=="miotacz"){
 				skrypt.dostalZBroni(hit.point, bronTrzymanaWrece,true,hit.collider.gameObject);
