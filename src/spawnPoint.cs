@@ -45,8 +45,8 @@ public class spawnPoint : MonoBehaviour {
 	}
 
 	void tworzJednostke(){
-		// aktualnijIloscJednostek is this point's own cap; the globalData counters are shared caps
-		// per kind across all spawn points.
+		// aktualnaIloscJednostek counts against this point's own cap; the globalData counters are
+		// shared caps per kind across all spawn points.
 		if (aktualnaIloscJednostek<maxIloscJednostek){
 			switch(wyborJednostki){
 				case rodzajJednostki.Czolgi:
