@@ -358,8 +358,8 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 			if (mojeZachownie != zachowniePrzeciwnika.StojeIStrzelam)
 			{
-				// Moving enemies walk back home, with the agent on again if a hit or its behaviour left
-				// it off; Update turns the agent off once within 5 units of the start.
+				// Moving enemies walk back home, with the agent on again if a hit or its behaviour
+				// left it off; Update turns the agent off once within 5 units of the start.
 				nma.enabled = true;
 				nma.SetDestination (mojaPierwotnaPozycja);
 			}
